@@ -1,0 +1,112 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using EduUtils;
+using EduUtils.Events;
+using EduUtils.Visual;
+using EduUtils.Interface;
+using EduUtils.Interface.Navigation;
+using EduUtils.Interface.Video;
+using EduUtils.Interface.Events;
+
+public class FendeTo_CapButton : MonoBehaviour
+{
+	MouseEventSystem mouseEventSystem;
+	public bool isIntroOffline = false;
+	MainInterface mainInterface;
+
+	// Use this for initialization
+	void Start ()
+	{
+		SpriteRenderer[] isOnline = GetComponentsInChildren<SpriteRenderer>();
+
+		if( isOnline.Length != 0)
+		{
+			if(MainInterface.ownsGame || name == "cap1game1" || name == "cap1game2")
+			{
+				mouseEventSystem = gameObject.GetOrAddComponent<MouseEventSystem>();
+				MouseEventProccessor.Instance.captureMouseMouveEvents = true;
+				mouseEventSystem.MouseEvent += HandleMouseEvent; 
+
+			}
+			else
+			{
+				foreach (SpriteRenderer renderer in isOnline)
+				{
+					renderer.gameObject.AddComponent<EDUGrayscale> ();
+				}
+				mouseEventSystem = gameObject.GetOrAddComponent<MouseEventSystem>();
+				MouseEventProccessor.Instance.captureMouseMouveEvents = true;
+				mouseEventSystem.MouseEvent += ShowBuyBox; 
+
+			}
+		}
+		else
+		{	if(MainInterface.ownsGame || name == "cap1game1" || name == "cap1game2")
+			GetComponent<Button>().onClick.AddListener(OpenCap);
+			else
+			{
+				GetComponent<Button>().interactable = false;
+				GetComponent<Button>().onClick.AddListener(delegate { ShowBuyBox(null,MouseEventType.CLICK); });
+			}
+		}
+		mainInterface = FindObjectOfType<MainInterface>();
+
+	}
+
+	void ShowBuyBox(GameObject target, MouseEventType type)
+	{
+		if (type == MouseEventType.CLICK)
+			mainInterface.showBuyBox(target,type);
+	}
+
+	void HandleMouseEvent (GameObject target, MouseEventType type)
+	{
+		if (type == MouseEventType.CLICK)
+		{
+			OpenCap();
+		}
+
+	}
+
+	void OpenCap() {
+		if(this.name != "intro")
+		{
+			string videoName = this.gameObject.name;
+			string showReplayName = "Interface";
+			string starsString = this.gameObject.name.Replace ("cap", "").Replace ("game", "");
+			MovieConfig.Create(
+				"c" + starsString[0] + "i" +starsString[1] + ".mp4",
+				videoName,
+				showReplayName,
+				true,
+				true,
+				true,
+				false,
+				false,
+				MovieConfig.MovieType.NORMAL,
+				true);
+			Navigator.getInstance().LoadLevel("VideoPlayer");
+
+		}
+		else
+		{
+
+			MovieConfig.MovieType introType = MovieConfig.MovieType.NORMAL;
+
+			MovieConfig.Create(
+				"intro.mp4",
+				"Interface",
+				"Interface",
+				true,
+				true,
+				false,
+				false,
+				false,
+				introType,
+				false);
+			NavigationEventSystem.getInstance().dispatchNavivigationStartEvent(new NavigationEventParams(NavigationEventParams.EventType.START, 
+				NavigationEventParams.NavigationTargetType.MOVIE, ""));
+		}
+	}	
+}
