@@ -250,3 +250,9 @@ public class FormType: MonoBehaviour
     public FormTypeEnum formType;
     public bool isColored;
 }
+public enum FormTypeEnum
+{
+    Circle,
+    Square,
+    Triangle
+}

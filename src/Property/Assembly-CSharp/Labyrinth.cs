@@ -20,6 +20,15 @@ public class CellController : MonoBehaviour
     public bool canGoLeft;
 }
 
+[System.Serializable]
+public class GridRep
+{
+    public MultiDimensionalGameObjectArray[] elements;
+
+    public MultiDimensionalGameObjectArray this[int index] { get { return elements[index]; } }
+    public int Length { get { return elements.Length; } }
+}
+
 public class Labyrinth : FendeTo_MainGameScript
 {
     public LifeHUD lifeHUD;
@@ -149,7 +158,7 @@ public class Labyrinth : FendeTo_MainGameScript
         {
             canClick = true;
         }
-        else if (state == FadeState.UNINITIALIZED)
+        else if (state == FadeState.VISIBLE)
         {
             DoAsk();
         }

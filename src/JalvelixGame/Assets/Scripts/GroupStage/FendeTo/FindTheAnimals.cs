@@ -6,7 +6,6 @@ using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
-using EduUtils.Logging;
 
 public class FindTheAnimals : FendeTo_MainGameScript {
 

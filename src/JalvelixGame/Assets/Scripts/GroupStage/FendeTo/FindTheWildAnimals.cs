@@ -7,7 +7,6 @@ using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
-using EduUtils.Logging;
 
 public class FindTheWildAnimals : FendeTo_MainGameScript {
 
