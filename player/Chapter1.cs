@@ -1,4 +1,5 @@
 using UnityEngine;
+using EduUtils.GameUtil;
 using EduUtils.Visual;
 
 public static partial class Scenes
@@ -57,5 +58,36 @@ public static partial class Scenes
             game.beeShadows[i] = Hidden("shadow", game.bees[i]);
             game.beeNumbers[i] = Seq("number", game.bees[i], Numbers(1, 5));
         }
+    }
+
+    // cap1game3: three coloured frames, one a shape; two levels of shapes to colour like their frames.
+    static void ColorizeFormsScene()
+    {
+        ColorizeForms game = Game<ColorizeForms>();
+        game.colors = new[] { red, yellow, blue };
+        FormTypeEnum[] types = { FormTypeEnum.Circle, FormTypeEnum.Square, FormTypeEnum.Triangle };
+        game.cadruForms = new GameObject[3];
+        game.cadruFormRenderers = new SpriteRenderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            game.cadruFormRenderers[i] = Sprite(types[i].ToString().ToLower() + "Frame", null, 2 * i - 2, 3);
+            game.cadruForms[i] = game.cadruFormRenderers[i].gameObject;
+            game.cadruForms[i].AddComponent<FormType>().formType = types[i];
+        }
+        string[][] levels = { new[] { "circle", "square", "triangle", "circle" }, new[] { "square", "triangle", "square", "circle" } };
+        GameObject level = Obj("level");
+        game.forms = new MultiDimensionalGameObjectArray[2];
+        for (int l = 0; l < 2; l++)
+        {
+            GameObject holder = Obj("level" + (l + 1), level);
+            game.forms[l] = new MultiDimensionalGameObjectArray { elements = new GameObject[4] };
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject shape = Sprite(levels[l][i] + (i + 1), holder, 2 * i - 3, -1).gameObject;
+                shape.AddComponent<FormType>().formType = System.Array.Find(types, t => t.ToString().ToLower() == levels[l][i]);
+                game.forms[l].elements[i] = shape;
+            }
+        }
+        game.level = level.AddComponent<ObjectSequence>();
     }
 }

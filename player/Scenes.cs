@@ -10,12 +10,22 @@ using EduUtils.Visual;
 // Art is a blank sprite named after what it shows; a clip is a name and a length.
 public static partial class Scenes
 {
+    static readonly Color red = new Color(1, 0, 0), yellow = new Color(1, 1, 0), green = new Color(0, 1, 0), blue = new Color(0, 0, 1);
+
     public static void Register()
     {
         Engine.RegisterScene("Interface", Interface);
         Engine.RegisterScene("VideoPlayer", () => Obj("VideoPlayer").AddComponent<MoviePlayer>());
         Engine.RegisterScene("cap1game1", IcecreamMachineScene);
         Engine.RegisterScene("cap1game2", BeehiveScene);
+        Engine.RegisterScene("cap1game3", ColorizeFormsScene);
+        Engine.RegisterScene("cap2game1", BaloonsScene);
+        Engine.RegisterScene("cap2game2", ColorizeButterflyScene);
+        Engine.RegisterScene("cap2game3", CountInsectsScene);
+        Engine.RegisterScene("cap3game1", SylabeCountScene);
+        Engine.RegisterScene("cap3game2", CountEggsScene);
+        Engine.RegisterScene("cap3game3", FindTheAnimalsScene);
+        Engine.RegisterScene("cap4game1", FindTheWildAnimalsScene);
     }
 
     static void Interface()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using EduUtils.Visual;
@@ -62,7 +63,7 @@ public class Chapter1Tests : PlayTest
                 if (bee % 2 == 0) Click("bee" + bee);
                 if (round == 0 && bee == 0)
                 {
-                    Click(hive == "hive0" ? "hive1" : "hive0");
+                    Click("hive" + Enumerable.Range(0, 5).First(i => Find("hive" + i + "/number") != null));
                     Assert.Contains("Bad click!", Output);
                     Assert.Equal(2, Lives());
                 }

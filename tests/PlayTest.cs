@@ -65,6 +65,20 @@ public abstract class PlayTest : IDisposable
 
     protected static int Lives() { return Find("lifeHUD").GetComponentsInChildren<SpriteRenderer>().Length; }
 
+    // What the child heard last: the clip's name.
+    protected string LastSound()
+    {
+        string output = Output;
+        int start = output.LastIndexOf("♪ ") + 2;
+        return output.Substring(start, output.IndexOf('\n', start) - start).Trim();
+    }
+
+    protected void AssertLifeLost()
+    {
+        Assert.Contains("Bad click!", Output);
+        Assert.Equal(2, Lives());
+    }
+
     // The good outro is configured and the video player comes, then the menu.
     protected void AssertWon(string scene)
     {
