@@ -26,6 +26,14 @@ public static partial class Scenes
         Engine.RegisterScene("cap3game2", CountEggsScene);
         Engine.RegisterScene("cap3game3", FindTheAnimalsScene);
         Engine.RegisterScene("cap4game1", FindTheWildAnimalsScene);
+        Engine.RegisterScene("cap4game2", CountLifesavingCollarsScene);
+        Engine.RegisterScene("cap4game3", LabyrinthScene);
+        Engine.RegisterScene("cap5game1", RainbowNumbersScene);
+        Engine.RegisterScene("cap5game2", FoxEatsGrapesScene);
+        Engine.RegisterScene("cap5game3", JumpingToadScene);
+        Engine.RegisterScene("cap6game1", SudokuScene);
+        Engine.RegisterScene("cap6game2", CountChildrenScene);
+        Engine.RegisterScene("cap6game3", EmotionalWorkersScene);
     }
 
     static void Interface()

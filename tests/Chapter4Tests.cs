@@ -30,4 +30,55 @@ public class Chapter4Tests : PlayTest
         Assert.Equal(4, wildShown);
         AssertWon("cap4game1");
     }
+
+    [Fact]
+    public void CountLifesavingCollarsGivesEachChildACollar()
+    {
+        Load("cap4game2");
+        for (int round = 0; round < 4; round++)
+        {
+            int left = Enumerable.Range(1, 4).Count(i => Find("leftKid" + i) != null);
+            int right = Enumerable.Range(1, 4).Count(i => Find("rightKid" + i) != null);
+            Assert.Equal(left + right, Enumerable.Range(1, 5).Count(i => Find("light" + i) != null));
+            if (round == 0)
+            {
+                string side = left < 4 ? "left" : "right";
+                for (int collar = 1; collar <= (side == "left" ? left : right) + 1; collar++) Click(side + "Collar" + collar);
+                AssertLifeLost();
+                Assert.Equal("collar", Shown(side + "Collar1"));
+            }
+            for (int collar = 1; collar <= left; collar++) Click("leftCollar" + collar);
+            for (int collar = 1; collar <= right; collar++) Click("rightCollar" + collar);
+            Assert.Equal("happy", Shown("leftKid1/" + Shown("leftKid1")));
+            Wait(1.1f);
+        }
+        AssertWon("cap4game2");
+    }
+
+    [Fact]
+    public void LabyrinthLeadsBubuToTheExitOfEachMaze()
+    {
+        Load("cap4game3");
+        for (int level = 0; level < 2; level++)
+        {
+            if (Shown("levels") == "level1")
+            {
+                foreach (string key in "Up Right Left Up Right Right Up Up".Split(' '))
+                {
+                    Do("key " + key + "Arrow");
+                    Wait(0.7f);
+                }
+                AssertLifeLost();
+            }
+            else
+                foreach (string cell in "4_1 4_2 3_2 2_2 2_1 1_1 0_1".Split(' '))
+                {
+                    Click("cell_" + cell);
+                    Wait(0.7f);
+                }
+            Assert.Equal(level + 1, Count("Good click!"));
+            Wait(1.6f);
+        }
+        AssertWon("cap4game3");
+    }
 }
