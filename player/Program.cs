@@ -29,12 +29,11 @@ public static class Program
                 Show();
                 break;
             case "click":
-                GameObject target = Engine.Find(argument);
-                if (target != null) Input.Press(target);
-                else Console.WriteLine("nothing named " + argument + " is on screen");
-                break;
             case "hover":
-                Input.MovePointer(Engine.Find(argument));
+                GameObject target = Engine.Find(argument);
+                if (target == null) Console.WriteLine("nothing named " + argument + " is on screen");
+                else if (words[0] == "click") Input.Press(target);
+                else Input.MovePointer(target);
                 break;
             case "key":
                 if (Enum.TryParse(argument, out KeyCode key)) Input.PressKey(key);

@@ -107,12 +107,11 @@ namespace EduUtils.Interface.Video
 
         public static MovieConfig current;
         public string movie, nextScene, replayScene;
-        public MovieType movieType;
 
         public static MovieConfig Create(string movie, string nextScene, string replayScene, bool flag1, bool flag2,
             bool flag3, bool flag4, bool flag5, MovieType movieType, bool flag6)
         {
-            current = new MovieConfig { movie = movie, nextScene = nextScene, replayScene = replayScene, movieType = movieType };
+            current = new MovieConfig { movie = movie, nextScene = nextScene, replayScene = replayScene };
             return current;
         }
     }

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static string pendingScene;
         internal static string activeScene = "";
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         public static void RegisterScene(string sceneName, Action build) { builders[sceneName] = build; }
 
