@@ -29,15 +29,10 @@ namespace UnityEngine
             return Engine.Instantiate(original, position, rotation);
         }
 
+        // Only whole objects are destroyed here: the object with its children and components.
         public static void Destroy(Object obj)
         {
-            if (obj is Component component && !(obj is Transform))
-            {
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-            }
-            else if (obj is GameObject gameObject)
-                gameObject.DestroyHierarchy();
+            ((GameObject)obj).DestroyHierarchy();
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -83,12 +78,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        internal Component AddComponent(Type type)
-        {
-            Component component = (Component)Activator.CreateInstance(type, true);
+            T component = (T)Activator.CreateInstance(typeof(T), true);
             Attach(component);
             (component as MonoBehaviour)?.SendMessage("Awake");
             return component;
