@@ -68,7 +68,7 @@ namespace UnityEngine
                 behaviours = ActiveBehaviours();
                 behaviours.RemoveAll(b => b.started);
                 foreach (MonoBehaviour behaviour in behaviours)
-                    if (IsRunning(behaviour) && !behaviour.started)
+                    if (IsRunning(behaviour))
                     {
                         behaviour.started = true;
                         behaviour.SendMessage("Start");
