@@ -31,9 +31,10 @@ namespace EduUtils.Events
 
     public abstract class GenericMouseEvent : MonoBehaviour
     {
+        // The processor exists as soon as anything listens for mouse events.
         void Awake()
         {
-            MouseEventProccessor.Instance.enabled = true;
+            _ = MouseEventProccessor.Instance;
         }
 
         internal abstract void Dispatch(MouseEventType type);
