@@ -95,7 +95,7 @@ public class CountInsects : FendeTo_MainGameScript
         {
             correctInsectBadIndex = rndInsectToClick.getRandom();
         }
-        while (correctInsectBadIndex == correctInsectIndex || (correctInsectBadIndex > 1 && (correctInsectBadIndex == 3 || correctInsectBadIndex == 7)));
+        while (correctInsectBadIndex == correctInsectIndex || (correctInsectBadIndex > 1 && (currentInsectIndex == 3 || currentInsectIndex == 7)));
 
         List<string> insectsOrigRules = new List<string>();
         insectsOrigRules.Add(currentInsectIndex + "_" + singleOrMultipleIndex);
