@@ -71,6 +71,11 @@ public class Chapter1Tests : PlayTest
                 else Do("click " + hive, "click bee" + bee);
                 Wait(1.2f);
                 Assert.Equal(Shown("bee" + bee + "/number"), Shown(hive + "/number"));
+                if (round == 0 && bee == 0)
+                {
+                    Do("click bee0", "click " + hive);
+                    Assert.Equal(1, Count("Good click!"));
+                }
             }
             Wait(1.5f);
         }

@@ -88,7 +88,6 @@ namespace EduUtils.Events
         void Update()
         {
             GameObject pointed = Input.pointerObject;
-            if (pointed != null && !pointed.activeInHierarchy) pointed = null;
             if (captureMouseMouveEvents && pointed != hovered)
             {
                 if (hovered != null) Send(hovered, MouseEventType.EXIT);
@@ -96,7 +95,7 @@ namespace EduUtils.Events
                 if (hovered != null) Send(hovered, MouseEventType.ENTER);
             }
             GameObject pressed = Input.pressedObject;
-            if (pressed != null && pressed.activeInHierarchy)
+            if (pressed != null)
             {
                 Send(pressed, MouseEventType.MOUSE_DOWN);
                 Send(pressed, MouseEventType.CLICK);

@@ -78,7 +78,7 @@ namespace UnityEngine
 
         static void PressButton(GameObject pressed)
         {
-            UI.Button button = pressed != null && pressed.activeInHierarchy ? pressed.GetComponent<UI.Button>() : null;
+            UI.Button button = pressed != null ? pressed.GetComponent<UI.Button>() : null;
             if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
         }
 
@@ -214,17 +214,27 @@ namespace UnityEngine
     public static class Input
     {
         static KeyCode? keyDown;
+        static GameObject pointer, pressed;
 
         // Host side: the object under the pointer, the object pressed this frame, the key pressed this frame.
-        public static GameObject pointerObject { get; private set; }
-        public static GameObject pressedObject { get; private set; }
+        // An object that is inactive or of size zero in the world is not under the pointer.
+        public static GameObject pointerObject { get { return Hit(pointer); } }
+        public static GameObject pressedObject { get { return Hit(pressed); } }
 
-        public static void MovePointer(GameObject target) { pointerObject = target; }
+        static GameObject Hit(GameObject target)
+        {
+            if (target == null || !target.activeInHierarchy) return null;
+            for (Transform transform = target.transform; transform != null; transform = transform.parent)
+                if (transform.localScale.x == 0 || transform.localScale.y == 0) return null;
+            return target;
+        }
+
+        public static void MovePointer(GameObject target) { pointer = target; }
 
         public static void Press(GameObject target)
         {
-            pointerObject = target;
-            pressedObject = target;
+            pointer = target;
+            pressed = target;
         }
 
         public static void PressKey(KeyCode key) { keyDown = key; }
@@ -233,7 +243,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            pressedObject = null;
+            pressed = null;
             keyDown = null;
         }
     }
