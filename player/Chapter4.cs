@@ -62,8 +62,8 @@ public static partial class Scenes
         game.badEffect = Effect("badEffect");
         string[] mazes =
         {
-            "4_0:U 3_0:UDR 3_1:L! 2_0:DR 2_1:LR* 2_2:LU 1_2:DU 0_2:DE",
-            "4_0:R 4_1:LRU 3_1:D! 4_2:LU 3_2:DU* 2_2:DL 2_1:RU 1_1:DU 0_1:DE",
+            "4_0:U 3_0:UDR 3_1:L! 2_0:DR 2_1:LR* 2_2:LU 1_2:DUL 1_1:R! 0_2:DE",
+            "4_0:R 4_1:LRU 3_1:D! 4_2:LU 3_2:DU* 2_2:DL 2_1:RUL 2_0:R! 1_1:DU 0_1:DE",
         };
         GameObject levels = Obj("levels");
         game.grid = new GridRep[2];

@@ -63,11 +63,7 @@ public class Chapter4Tests : PlayTest
         {
             if (Shown("levels") == "level1")
             {
-                foreach (string key in "Up Right Left Up Right Right Up Up".Split(' '))
-                {
-                    Do("key " + key + "Arrow");
-                    Wait(0.7f);
-                }
+                Keys("Up Right Left Up Right Right Up Up");
                 AssertLifeLost();
             }
             else
@@ -80,5 +76,30 @@ public class Chapter4Tests : PlayTest
             Wait(1.6f);
         }
         AssertWon("cap4game3");
+    }
+
+    [Fact]
+    public void LabyrinthIsLostOnTheThirdThorn()
+    {
+        Load("cap4game3");
+        bool level1First = Shown("levels") == "level1";
+        // Both thorns of the first maze, then its exit; then the first thorn of the other maze.
+        Keys(level1First ? "Up Right Left Up Right Right Up Left Right Up" : "Right Up Down Right Up Up Left Left Right Up Up");
+        Assert.Equal(1, Lives());
+        Wait(1.6f);
+        Keys(level1First ? "Right Up" : "Up Right");
+        Wait(3.5f);
+        Assert.Contains("END GAME BAD!", Output);
+        Assert.Contains("movie: c4o3b.mp4", Output);
+        Assert.Equal("Interface", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    static void Keys(string keys)
+    {
+        foreach (string key in keys.Split(' '))
+        {
+            Do("key " + key + "Arrow");
+            Wait(0.7f);
+        }
     }
 }
