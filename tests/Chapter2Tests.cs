@@ -11,6 +11,13 @@ public class Chapter2Tests : PlayTest
         string[] types = { "circle", "square", "triangle" };
         for (int level = 0; level < 2; level++)
         {
+            if (level == 1)
+            {
+                // No frame chosen yet on the new level: a triangle keeps its colour.
+                GameObject triangle = Engine.ActiveObjects().First(o => o.name.StartsWith("triangle") && o.name != "triangleFrame");
+                Click(triangle.name);
+                Assert.Equal(Color.white, triangle.GetComponent<SpriteRenderer>().color);
+            }
             foreach (string type in types)
             {
                 SpriteRenderer frame = Find<SpriteRenderer>(type + "Frame");

@@ -50,6 +50,11 @@ public class Chapter4Tests : PlayTest
             for (int collar = 1; collar <= left; collar++) Click("leftCollar" + collar);
             for (int collar = 1; collar <= right; collar++) Click("rightCollar" + collar);
             Assert.Equal("happy", Shown("leftKid1/" + Shown("leftKid1")));
+            if (round == 0)
+            {
+                Do("click leftCollar1", "click leftCollar1");
+                Assert.Equal(1, Count("Good click!"));
+            }
             Wait(1.1f);
         }
         AssertWon("cap4game2");

@@ -78,6 +78,7 @@ public class ColorizeForms : FendeTo_MainGameScript
         asked++;
 
         alreadyClicked = new List<GameObject>();
+        selectedForm = null;
         currentLevelIndex = rndLevel.getRandom(false);
         level.setCurrentChildIndex(currentLevelIndex);
         for (int i = 0; i < cadruForms.Length; i++)

@@ -212,6 +212,7 @@ public class CountLifesavingCollars : FendeTo_MainGameScript
         {
             if (CountCollars(leftCollars) == leftNumber && CountCollars(rightCollars) == rightNumber)
             {
+                canClick = false;
                 Debug.Log("Good click!");
                 _goodFXSoundclip.Play();
 

@@ -202,8 +202,8 @@ public class Labyrinth : FendeTo_MainGameScript
                 if (cellController.isExit) EndLevel();
                 else
                 {
-                    CheckForGoodOrBadImageOnCell(cellController);
                     canClick = true;
+                    CheckForGoodOrBadImageOnCell(cellController);
                 }
             });
         }
@@ -233,8 +233,8 @@ public class Labyrinth : FendeTo_MainGameScript
                 if (cellController.isExit) EndLevel();
                 else
                 {
-                    CheckForGoodOrBadImageOnCell(cellController);
                     canClick = true;
+                    CheckForGoodOrBadImageOnCell(cellController);
                 }
             });
         }
@@ -263,8 +263,8 @@ public class Labyrinth : FendeTo_MainGameScript
                 if (cellController.isExit) EndLevel();
                 else
                 {
-                    CheckForGoodOrBadImageOnCell(cellController);
                     canClick = true;
+                    CheckForGoodOrBadImageOnCell(cellController);
                 }
             });
         }
@@ -294,8 +294,8 @@ public class Labyrinth : FendeTo_MainGameScript
                 if (cellController.isExit) EndLevel();
                 else
                 {
-                    CheckForGoodOrBadImageOnCell(cellController);
                     canClick = true;
+                    CheckForGoodOrBadImageOnCell(cellController);
                 }
             });
         }

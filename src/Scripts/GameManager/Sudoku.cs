@@ -298,6 +298,7 @@ public class Sudoku : FendeTo_MainGameScript
                     selectedImage = null;
                     sr.enabled = true;
                     numberOfImagesToFind--;
+                    canClick = false;
                     
                     Instantiate(goodEffect, target.transform.position, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
                 }

@@ -69,7 +69,7 @@ public class InterfaceController : MonoBehaviour
 			if(buttonTransform.name.StartsWith ("cap"))
 			{
 				buttonTransform.transform.DOScale (1.1f, 0.5f).From (1).SetEase (_easeType).SetDelay (delayCounter*.05f);
-				buttonTransform.transform.DOScale (1, 0.5f).SetDelay (delayCounter*.05f*2).SetEase (Ease.InOutBack);
+				buttonTransform.transform.DOScale (1, 0.5f).SetDelay (delayCounter*.05f + 0.5f).SetEase (Ease.InOutBack);
 				delayCounter++;
 			}
 		}

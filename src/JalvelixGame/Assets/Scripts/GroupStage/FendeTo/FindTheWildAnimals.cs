@@ -168,7 +168,7 @@ public class FindTheWildAnimals : FendeTo_MainGameScript {
     void MoveBadAnimalsUpToCadru() {
         float scaleXY;        
         for (int i = 0; i < savedBadAnimalIndexes.Count; i++) {
-            if(cadruAnimals[badAnimalsFound + i].CurrentChildIndex == 13) {
+            if(animals[savedBadAnimalIndexes[i]].CurrentChildIndex == 13) {
                 scaleXY = 0.15f;
             }
             else {
