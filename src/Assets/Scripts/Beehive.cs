@@ -100,7 +100,7 @@ public class Beehive : FendeTo_MainGameScript
                 if (!beehiveNumbers[i].gameObject.activeSelf)
                     beehiveNumbers[i].gameObject.SetActive(true);
 
-                firstShownNumber = (int)beehiveNumbers[i].CurrentChildIndex;
+                firstShownNumber = beehiveNumbers[i].CurrentChildIndex;
             }
             else if (beehiveNumbers[i].gameObject.activeSelf)
                 beehiveNumbers[i].gameObject.SetActive(false);
@@ -130,7 +130,7 @@ public class Beehive : FendeTo_MainGameScript
 
     private void BeeClicked(GameObject target, MouseEventType type)
     {
-        if ((int)type == (int)MouseEventType.CLICK && canClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && !alreadyClicked.Contains(target))
         {
             int beeIndex = System.Array.IndexOf(bees, target);
             if (selectedBeehive != null)
@@ -206,7 +206,7 @@ public class Beehive : FendeTo_MainGameScript
 
     private void BeehiveClicked(GameObject target, MouseEventType type)
     {
-        if ((int)type == (int)MouseEventType.CLICK && canClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && !alreadyClicked.Contains(target))
         {
             int targetIndex = System.Array.IndexOf(beehives, target);
             if (selectedBee != null)

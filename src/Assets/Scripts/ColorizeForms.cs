@@ -100,7 +100,7 @@ public class ColorizeForms : FendeTo_MainGameScript
     /// <param name="type"></param>
     private void CadruFormClicked(GameObject target, MouseEventType type)
     {
-        if ((int)type == (int)MouseEventType.CLICK && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             int targetIndex = System.Array.IndexOf(cadruForms, target);
             if (selectedForm == null)
@@ -138,7 +138,7 @@ public class ColorizeForms : FendeTo_MainGameScript
     /// <param name="type"></param>
     private void FormClicked(GameObject target, MouseEventType type)
     {
-        if ((int)type == (int)MouseEventType.CLICK && canClick && selectedForm != null && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && selectedForm != null && !alreadyClicked.Contains(target))
         {
             int selectedIndex = System.Array.IndexOf(forms[currentLevelIndex].elements, target);
             FormType currentFormType = target.GetComponent<FormType>();

@@ -231,7 +231,7 @@ public class CountLifesavingCollars : FendeTo_MainGameScript
                         rightCollars[i].gameObject.SetActive(false);
                 }
 
-                ParticleSystemCleaner ps = (ParticleSystemCleaner)Instantiate(goodEffect, Vector3.zero, Quaternion.identity);
+                ParticleSystemCleaner ps = Instantiate(goodEffect, Vector3.zero, Quaternion.identity);
                 ps.ParticleSystemDone += GoodEffectDone;
             }
             else

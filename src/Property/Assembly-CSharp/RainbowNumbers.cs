@@ -105,7 +105,7 @@ public class RainbowNumbers : FendeTo_MainGameScript
     {
         if (type == MouseEventType.MOUSE_DOWN && canClick && !alreadyUsed.Contains(target))
         {
-            int current = (int)sunNumber.CurrentChildIndex + 1;
+            int current = sunNumber.CurrentChildIndex + 1;
             int index = System.Array.IndexOf(colors, target);
 
             int targetNumber = -1;
@@ -119,7 +119,7 @@ public class RainbowNumbers : FendeTo_MainGameScript
             }
             else // Second Cloud
             {
-                int firstNum = (int)cloudNumbers[0].CurrentChildIndex;
+                int firstNum = cloudNumbers[0].CurrentChildIndex;
                 int check = firstNum == current - 1 ? current + 1 : current - 1;
 
                 if (index != firstNum && index == check)
@@ -158,7 +158,7 @@ public class RainbowNumbers : FendeTo_MainGameScript
                     canClick = false;
 
                     // Show particle effect
-                    ParticleSystemCleaner ps = (ParticleSystemCleaner)Instantiate(goodEffect, target.transform.position, Quaternion.identity);
+                    ParticleSystemCleaner ps = Instantiate(goodEffect, target.transform.position, Quaternion.identity);
                     ps.ParticleSystemDone += GoodEffectDone;
                 }
             }

@@ -221,7 +221,7 @@ public class JumpingToad : FendeTo_MainGameScript
                 do
                 {
                     randomNumbers2 = rndNumber.getRandom(false);
-                } while (randomNumbers2 == ((int) currentNumberIndex));
+                } while (randomNumbers2 == currentNumberIndex);
 
                 randomNumbers = randomNumbers2;
             }
@@ -324,7 +324,7 @@ public class JumpingToad : FendeTo_MainGameScript
 		                .SetEase(Ease.Linear)
 		                .OnComplete
 		                (
-			                delegate { JumpDone((int) targetIndex); }
+			                delegate { JumpDone(targetIndex); }
 	                );
 
 				}

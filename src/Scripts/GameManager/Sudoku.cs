@@ -130,7 +130,7 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[0].gameObject.SetActive(true);
             }
 
-            int imageIndex = (int) sudokuImages[randomImageIndex][randomImageIndex2].CurrentChildIndex;
+            int imageIndex = sudokuImages[randomImageIndex][randomImageIndex2].CurrentChildIndex;
             rightImages[0].setCurrentChildIndex(imageIndex);
 
             sudokuImages[randomImageIndex][randomImageIndex2].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
@@ -143,19 +143,19 @@ public class Sudoku : FendeTo_MainGameScript
             {
                 tmpRI = UnityEngine.Random.Range(0, 3);
                 tmpRI2 = UnityEngine.Random.Range(0, 3);
-            } while (list.Contains((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
+            } while (list.Contains(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
 
-            list.Add((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
-            rightImages[1].setCurrentChildIndex((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            list.Add(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            rightImages[1].setCurrentChildIndex(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
 
             do
             {
                 tmpRI = UnityEngine.Random.Range(0, 3);
                 tmpRI2 = UnityEngine.Random.Range(0, 3);
-            } while (list.Contains((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
+            } while (list.Contains(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
 
-            list.Add((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
-            rightImages[2].setCurrentChildIndex((int) sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            list.Add(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            rightImages[2].setCurrentChildIndex(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
         }
         else if (asked == 2 || asked == 3)
         {
@@ -170,8 +170,8 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[0].gameObject.SetActive(true);
             }
 
-            rightImages[0].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
-            list.Add((int) sudokuImages[row][column].CurrentChildIndex);
+            rightImages[0].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
+            list.Add(sudokuImages[row][column].CurrentChildIndex);
             sudokuImages[row][column].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
 
             row = 1;
@@ -182,18 +182,18 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[1].gameObject.SetActive(true);
             }
 
-            rightImages[1].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
-            list.Add((int) sudokuImages[row][column].CurrentChildIndex);
+            rightImages[1].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
+            list.Add(sudokuImages[row][column].CurrentChildIndex);
             sudokuImages[row][column].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
 
             do
             {
                 row = UnityEngine.Random.Range(0, 3);
                 column = UnityEngine.Random.Range(0, 3);
-            } while (list.Contains((int) sudokuImages[row][column].CurrentChildIndex));
+            } while (list.Contains(sudokuImages[row][column].CurrentChildIndex));
 
-            list.Add((int) sudokuImages[row][column].CurrentChildIndex);
-            rightImages[2].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
+            list.Add(sudokuImages[row][column].CurrentChildIndex);
+            rightImages[2].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
         }
         else
         {
@@ -206,7 +206,7 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[0].gameObject.SetActive(true);
             }
 
-            rightImages[0].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
+            rightImages[0].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
             sudokuImages[row][column].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
 
             row = 1;
@@ -217,7 +217,7 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[1].gameObject.SetActive(true);
             }
 
-            rightImages[1].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
+            rightImages[1].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
             sudokuImages[row][column].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
 
             row = 2;
@@ -228,7 +228,7 @@ public class Sudoku : FendeTo_MainGameScript
                 rightImages[2].gameObject.SetActive(true);
             }
 
-            rightImages[2].setCurrentChildIndex((int)sudokuImages[row][column].CurrentChildIndex);
+            rightImages[2].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
             sudokuImages[row][column].CurrentChild.GetComponent<SpriteRenderer>().enabled = false;
         }
 

@@ -219,7 +219,7 @@ public class IcecreamMachine : FendeTo_MainGameScript
 	{
 		if (type == MouseEventType.CLICK && canClick && canOkClick) 
 		{
-			if(globeIndex == (int)childNumber.CurrentChildIndex)
+			if(globeIndex == childNumber.CurrentChildIndex)
 			{
 				canClick = false;
 
