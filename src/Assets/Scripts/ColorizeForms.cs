@@ -140,7 +140,6 @@ public class ColorizeForms : FendeTo_MainGameScript
     {
         if (type == MouseEventType.CLICK && canClick && selectedForm != null && !alreadyClicked.Contains(target))
         {
-            int selectedIndex = System.Array.IndexOf(forms[currentLevelIndex].elements, target);
             FormType currentFormType = target.GetComponent<FormType>();
             if (selectedFormType == currentFormType.formType)
             {

@@ -217,13 +217,10 @@ public class JumpingToad : FendeTo_MainGameScript
             }
             else
             {
-                int randomNumbers2;
                 do
                 {
-                    randomNumbers2 = rndNumber.getRandom(false);
-                } while (randomNumbers2 == currentNumberIndex);
-
-                randomNumbers = randomNumbers2;
+                    randomNumbers = rndNumber.getRandom(false);
+                } while (randomNumbers == currentNumberIndex);
             }
 
             numbers[randomLeaf].setCurrentChildIndex(randomNumbers);

@@ -381,9 +381,7 @@ public class CountChildren : FendeTo_MainGameScript
 
     private void BadClick(ObjectSequence target)
     {
-        int value = lifeHUD.decreaseLifes();
-
-        if (value <= 0)
+        if (lifeHUD.decreaseLifes() <= 0)
         {
             canClick = false;
 

@@ -165,9 +165,7 @@ public class EmotionalWorkers : FendeTo_MainGameScript
             }
             else
             {
-                int value = lifeHUD.decreaseLifes();
-
-                if (value <= 0)
+                if (lifeHUD.decreaseLifes() <= 0)
                 {
                     canClick = false;
 

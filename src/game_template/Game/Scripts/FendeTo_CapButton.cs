@@ -92,8 +92,6 @@ public class FendeTo_CapButton : MonoBehaviour
 		else
 		{
 
-			MovieConfig.MovieType introType = MovieConfig.MovieType.NORMAL;
-
 			MovieConfig.Create(
 				"intro.mp4",
 				"Interface",
@@ -103,7 +101,7 @@ public class FendeTo_CapButton : MonoBehaviour
 				false,
 				false,
 				false,
-				introType,
+				MovieConfig.MovieType.NORMAL,
 				false);
 			NavigationEventSystem.getInstance().dispatchNavivigationStartEvent(new NavigationEventParams(NavigationEventParams.EventType.START, 
 				NavigationEventParams.NavigationTargetType.MOVIE, ""));
