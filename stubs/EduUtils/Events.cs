@@ -21,10 +21,7 @@ namespace EduUtils.Events
     public enum MouseEventType
     {
         MOUSE_DOWN,
-        MouseDown = MOUSE_DOWN,
-        mouseDown = MOUSE_DOWN,
         CLICK,
-        CLICKED = CLICK,
         ENTER,
         EXIT
     }

@@ -244,7 +244,7 @@ public class CountChildren : FendeTo_MainGameScript
 
     private void LeftNumberClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICKED && canClick && canLeftSideClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && canLeftSideClick && !alreadyClicked.Contains(target))
         {
             int index = Array.IndexOf(leftNumbers, target);
 
@@ -291,7 +291,7 @@ public class CountChildren : FendeTo_MainGameScript
 
     private void MiddleNumberClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICKED && canClick && canMiddleSideClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && canMiddleSideClick && !alreadyClicked.Contains(target))
         {
             int index = Array.IndexOf(middleNumbers, target);
 
@@ -338,7 +338,7 @@ public class CountChildren : FendeTo_MainGameScript
 
     private void RightNumberClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICKED && canClick && canRightSideClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && canRightSideClick && !alreadyClicked.Contains(target))
         {
             int index = Array.IndexOf(rightNumbers, target);
 

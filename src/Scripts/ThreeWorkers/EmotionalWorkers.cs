@@ -143,7 +143,7 @@ public class EmotionalWorkers : FendeTo_MainGameScript
 
     private void WorkerClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICKED && canClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.CLICK && canClick && !alreadyClicked.Contains(target))
         {
             int index = System.Array.IndexOf(workers, target);
 
@@ -202,7 +202,7 @@ public class EmotionalWorkers : FendeTo_MainGameScript
 
     private void DoRelisten(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICKED && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
 			if (_sManager.IsPlaying(_soundClips[(3 * currentGoodWorkerIndex) + currentGoodWorkerEmotionIndex]))
 				return;

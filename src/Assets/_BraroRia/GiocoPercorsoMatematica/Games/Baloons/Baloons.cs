@@ -143,7 +143,7 @@ public class Baloons : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick && !alreadyClicked.Contains(target))
                 {
                     int index = System.Array.IndexOf(baloonImages, target);
@@ -218,7 +218,7 @@ public class Baloons : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick)
                 {
                     if (!_sManager.IsPlaying(_firstSoundClips[currentBaloonImageIndex]))

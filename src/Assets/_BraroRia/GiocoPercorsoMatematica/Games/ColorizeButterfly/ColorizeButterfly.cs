@@ -99,7 +99,7 @@ public class ColorizeButterfly : FendeTo_MainGameScript
 
     void RightSideClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick && selectedTube!=null && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.MOUSE_DOWN && canClick && selectedTube!=null && !alreadyClicked.Contains(target))
         {
             int targetIndex = Array.IndexOf(rightSideRenderers[currentButterflyIndex].elements, target.GetComponent<SpriteRenderer>());
             Debug.Log("targetIndex: " + targetIndex);
@@ -141,7 +141,7 @@ public class ColorizeButterfly : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick)
                 {
                     alreadyClicked = new List<GameObject>();

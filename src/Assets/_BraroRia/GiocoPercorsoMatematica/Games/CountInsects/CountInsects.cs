@@ -149,7 +149,7 @@ public class CountInsects : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick && !alreadyClicked.Contains(target))
                 {
                     if (System.Array.IndexOf(insects, target) == correctInsectIndex)
@@ -201,7 +201,7 @@ public class CountInsects : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick)
                 {
                     if (!_sManager.IsPlaying(_soundClips[currentInsectIndex][singleOrMultipleIndex]))

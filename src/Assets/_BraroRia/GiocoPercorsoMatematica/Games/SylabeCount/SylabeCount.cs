@@ -108,7 +108,7 @@ public class SylabeCount : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick)
                 {
                     target.setCurrentChildIndex(target.CurrentChildIndex == 0 ? 1 : 0);
@@ -125,7 +125,7 @@ public class SylabeCount : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick && canOkButtonClick)
                 {
                     if (GetClickedFlowers() == (currentImageIndex + 1))
@@ -186,7 +186,7 @@ public class SylabeCount : FendeTo_MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.MouseDown:
+            case MouseEventType.MOUSE_DOWN:
                 if (canClick)
                 {
                     if (!_sManager.IsPlaying(_soundClips[currentImageIndex][currentImagePartIndex]))

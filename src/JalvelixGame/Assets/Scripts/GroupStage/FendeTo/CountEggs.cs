@@ -106,7 +106,7 @@ public class CountEggs : FendeTo_MainGameScript {
     }
 
     void DoOkButton(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick && canOkButtonClick) {
                 if (IsAteLeastOneEggClicked()) {
                     if (CountSelectedEggs(topEggs) == topNumber && CountSelectedEggs(bottomEggs) == bottomNumber) {
@@ -178,7 +178,7 @@ public class CountEggs : FendeTo_MainGameScript {
     }
 
     private void EggClicked(ObjectSequence target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick) {
                 int childIndex = target.CurrentChildIndex == 0 ? 1 : 0;
                 target.setCurrentChildIndex(childIndex);

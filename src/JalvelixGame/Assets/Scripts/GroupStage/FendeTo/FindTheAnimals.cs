@@ -100,7 +100,7 @@ public class FindTheAnimals : FendeTo_MainGameScript {
 
 
     private void AnimalClicked(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick) {
                 int index = Array.IndexOf(totalAnimals, target);
                 animalShadows[index].SetActive(!animalShadows[index].activeSelf);
@@ -111,7 +111,7 @@ public class FindTheAnimals : FendeTo_MainGameScript {
     }
 
     private void OkButtonClicked(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick && canOkClick) {
                 if (GetSelectedAnimalsCount() == totalAnimals.Length) {
                     canClick = false;
@@ -170,7 +170,7 @@ public class FindTheAnimals : FendeTo_MainGameScript {
     }
 
     void DoRelisten(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if(canClick && !_sManager.IsPlaying(_soundClips[currentAnimalIndex][animalNumbersIndex])) {
                 _soundClips[currentAnimalIndex][animalNumbersIndex].Play();
             }

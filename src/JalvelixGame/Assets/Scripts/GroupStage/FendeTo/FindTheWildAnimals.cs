@@ -121,7 +121,7 @@ public class FindTheWildAnimals : FendeTo_MainGameScript {
 
 
     private void AnimalClicked(ObjectSequence target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick) {
                 _clickFXSoundclip.Play();
 
@@ -134,7 +134,7 @@ public class FindTheWildAnimals : FendeTo_MainGameScript {
     }
 
     private void OkButtonClicked(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.mouseDown) {
+        if (type == MouseEventType.MOUSE_DOWN) {
             if (canClick && canOkClick) {
                 if (OnlyBadAnimalsMarked(numberOfBadAnimals)) {
                     canClick = false;
