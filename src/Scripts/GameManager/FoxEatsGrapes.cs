@@ -143,7 +143,7 @@ public class FoxEatsGrapes : FendeTo_MainGameScript
         {
             if (canClick)
             {
-                List<ObjectSequence> coloredGrapes = GetColoredGrapesCount();
+                List<ObjectSequence> coloredGrapes = GetColoredGrapes();
 
                 int coloredGrapesCount = coloredGrapes.Count;
                 //If the new amount of grapes is 0, then we don't have to play an sound an stand.
@@ -237,7 +237,7 @@ public class FoxEatsGrapes : FendeTo_MainGameScript
         canClick = true;
     }
 
-    private List<ObjectSequence> GetColoredGrapesCount()
+    private List<ObjectSequence> GetColoredGrapes()
     {
         List<ObjectSequence> grapes = new List<ObjectSequence>();
         foreach (ObjectSequence grape in this.grapes)

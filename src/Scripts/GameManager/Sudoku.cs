@@ -137,25 +137,25 @@ public class Sudoku : FendeTo_MainGameScript
 
             List<int> list = new List<int> {imageIndex};
 
-            int tmpRI;
-            int tmpRI2;
+            int row;
+            int column;
             do
             {
-                tmpRI = UnityEngine.Random.Range(0, 3);
-                tmpRI2 = UnityEngine.Random.Range(0, 3);
-            } while (list.Contains(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
+                row = UnityEngine.Random.Range(0, 3);
+                column = UnityEngine.Random.Range(0, 3);
+            } while (list.Contains(sudokuImages[row][column].CurrentChildIndex));
 
-            list.Add(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
-            rightImages[1].setCurrentChildIndex(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            list.Add(sudokuImages[row][column].CurrentChildIndex);
+            rightImages[1].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
 
             do
             {
-                tmpRI = UnityEngine.Random.Range(0, 3);
-                tmpRI2 = UnityEngine.Random.Range(0, 3);
-            } while (list.Contains(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex));
+                row = UnityEngine.Random.Range(0, 3);
+                column = UnityEngine.Random.Range(0, 3);
+            } while (list.Contains(sudokuImages[row][column].CurrentChildIndex));
 
-            list.Add(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
-            rightImages[2].setCurrentChildIndex(sudokuImages[tmpRI][tmpRI2].CurrentChildIndex);
+            list.Add(sudokuImages[row][column].CurrentChildIndex);
+            rightImages[2].setCurrentChildIndex(sudokuImages[row][column].CurrentChildIndex);
         }
         else if (asked == 2 || asked == 3)
         {

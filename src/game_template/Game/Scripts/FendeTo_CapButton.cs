@@ -18,9 +18,9 @@ public class FendeTo_CapButton : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		SpriteRenderer[] isOnline = GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] spriteRenderers = GetComponentsInChildren<SpriteRenderer>();
 
-		if( isOnline.Length != 0)
+		if( spriteRenderers.Length != 0)
 		{
 			if(MainInterface.ownsGame || name == "cap1game1" || name == "cap1game2")
 			{
@@ -31,7 +31,7 @@ public class FendeTo_CapButton : MonoBehaviour
 			}
 			else
 			{
-				foreach (SpriteRenderer renderer in isOnline)
+				foreach (SpriteRenderer renderer in spriteRenderers)
 				{
 					renderer.gameObject.AddComponent<EDUGrayscale> ();
 				}
@@ -72,12 +72,12 @@ public class FendeTo_CapButton : MonoBehaviour
 	void OpenCap() {
 		if(this.name != "intro")
 		{
-			string videoName = this.gameObject.name;
+			string sceneName = this.gameObject.name;
 			string showReplayName = "Interface";
-			string starsString = this.gameObject.name.Replace ("cap", "").Replace ("game", "");
+			string chapterAndGame = this.gameObject.name.Replace ("cap", "").Replace ("game", "");
 			MovieConfig.Create(
-				"c" + starsString[0] + "i" +starsString[1] + ".mp4",
-				videoName,
+				"c" + chapterAndGame[0] + "i" +chapterAndGame[1] + ".mp4",
+				sceneName,
 				showReplayName,
 				true,
 				true,

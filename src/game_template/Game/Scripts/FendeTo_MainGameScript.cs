@@ -16,9 +16,9 @@ public class FendeTo_MainGameScript : MonoBehaviour
             return;
         }
         gameIsDead = true;
-        string starsString = SceneManager.GetActiveScene ().name.Replace ("cap", "").Replace ("game", "");
+        string chapterAndGame = SceneManager.GetActiveScene ().name.Replace ("cap", "").Replace ("game", "");
         MovieConfig.Create(
-        	"c" + starsString[0] + "o" + starsString [1] + (state == 1 ? "g" : "b") + ".mp4",
+        	"c" + chapterAndGame[0] + "o" + chapterAndGame [1] + (state == 1 ? "g" : "b") + ".mp4",
         	"Interface",
         	SceneManager.GetActiveScene ().name,
         	true,
